@@ -10,6 +10,8 @@ public static class Scenes
     public const int PlayerLayer = 9;
 
     static Transform prefabs;
+    static Camera camera1, camera2;
+    static BubbleMovement player1, player2;
 
     static Scenes()
     {
@@ -32,6 +34,7 @@ public static class Scenes
         {
             case "Menu1": Menu(); break;
             case "GameOverScene": GameOver(); break;
+            case "MapTruck": Arena(); Truck(); break;
         }
     }
 
@@ -54,6 +57,89 @@ public static class Scenes
         Make("Menu", Vector3.zero).AddComponent<MenuController>();
     }
 
+    // What every arena has: rounds, ground, the two bubbles, scores, a kill zone and two cameras.
+    static void Arena()
+    {
+        Make("GameManager", Vector3.zero).AddComponent<GameManager>().scenes = new[] { "MapTruck", "MapFan", "MapIce", "MapUFO" };
+        Box(Make("Ground", new Vector3(0, -0.5f, 0), null, "Ground"), new Vector3(40, 1, 40));
+        GameObject deathEffect = Make("DeathEffect", Vector3.zero, prefabs);
+        deathEffect.AddComponent<ParticleSystem>();
+        player1 = Bubble("Player1", new Vector3(-3, 1, 0), 90, deathEffect);
+        player2 = Bubble("Player2", new Vector3(3, 1, 0), -90, deathEffect);
+        Scores();
+        Box(Make("KillZone", new Vector3(0, -6, 0)), new Vector3(200, 2, 200), true).gameObject.AddComponent<KillZone>();
+        camera1 = Make("Camera1", new Vector3(-3, 3, -8)).AddComponent<Camera>();
+        camera2 = Make("Camera2", new Vector3(3, 3, -8)).AddComponent<Camera>();
+    }
+
+    static BubbleMovement Bubble(string name, Vector3 position, float yaw, GameObject deathEffect)
+    {
+        GameObject o = Make(name, position, null, name);
+        o.layer = PlayerLayer;
+        o.transform.rotation = Quaternion.Euler(0, yaw, 0);
+        Body(o, false);
+        Box(o, Vector3.one);
+        BubbleMovement bubble = o.AddComponent<BubbleMovement>();
+        bubble.isPlayer1 = name == "Player1";
+        bubble.leftArm = Make("LeftArm", new Vector3(-0.6f, 0, 0), o.transform).transform;
+        bubble.rightArm = Make("RightArm", new Vector3(0.6f, 0, 0), o.transform).transform;
+        bubble.leftHand = Box(Make("LeftHand", new Vector3(-0.4f, 0, 0), bubble.leftArm), Vector3.one * 0.3f).transform;
+        bubble.rightHand = Box(Make("RightHand", new Vector3(0.4f, 0, 0), bubble.rightArm), Vector3.one * 0.3f).transform;
+        bubble.swordSound = Clip("sword");
+        bubble.punchSound = Clip("punch");
+        bubble.deathEffectPrefab = deathEffect;
+        o.AddComponent<PlayerHealth>().dieSound = Clip("die");
+        return bubble;
+    }
+
+    static void Truck()
+    {
+        foreach (var (cam, bubble) in new[] { (camera1, player1), (camera2, player2) })
+        {
+            CameraForTruck follow = cam.gameObject.AddComponent<CameraForTruck>();
+            follow.target = bubble.transform;
+            follow.offset = new Vector3(0, 3, -8);
+            follow.isPlayer1 = bubble == player1;
+            follow.cam = cam;
+        }
+
+        GameObject building = Make("Building", Vector3.zero, prefabs, "Building");
+        building.transform.localScale = new Vector3(4, 8, 4);
+        building.AddComponent<Renderer>();
+        GameObject background = Make("Background", Vector3.zero);
+        ObjectPool pool = background.AddComponent<ObjectPool>();
+        pool.prefab = building;
+        background.AddComponent<LoopingBackground>().objectPool = pool;
+
+        GameObject bullet = Make("Bullet", Vector3.zero, prefabs);
+        Body(bullet, false).useGravity = false;
+        Box(bullet, Vector3.one * 0.1f, true);
+        bullet.AddComponent<Bullet>();
+        GameObject sword = Weapon("Sword", new Vector3(0.2f, 1, 0.2f));
+        GameObject gunObject = Weapon("Gun", new Vector3(0.2f, 0.3f, 0.6f));
+        Gun gun = gunObject.AddComponent<Gun>();
+        gun.firePoint = Make("FirePoint", new Vector3(0, 0, 0.4f), gunObject.transform).transform;
+        gun.bulletPrefab = bullet;
+        gun.player1Camera = camera1;
+        gun.player2Camera = camera2;
+
+        ItemSpawner spawner = Make("ItemSpawner", Vector3.zero).AddComponent<ItemSpawner>();
+        spawner.itemPrefabs = new[] { sword, gunObject };
+        spawner.spawnPoints = new[] { Make("SpawnPoint1", new Vector3(-1, 0, 0)).transform, Make("SpawnPoint2", new Vector3(1, 0, 0)).transform };
+        spawner.spawnInterval = 0.8f;
+    }
+
+    static GameObject Weapon(string name, Vector3 size)
+    {
+        GameObject o = Make(name, Vector3.zero, prefabs, "Weapon");
+        Box(o, size, true);
+        Body(o, true);
+        o.AddComponent<WeaponGravity>();
+        o.AddComponent<Item>();
+        o.AddComponent<Weapon>();
+        return o;
+    }
+
     static void Scores()
     {
         ScoreUI ui = Make("ScoreUI", Vector3.zero).AddComponent<ScoreUI>();
@@ -66,6 +152,7 @@ public static class Scenes
         var o = new GameObject(name) { tag = tag };
         o.transform.SetParent(parent);
         o.transform.localPosition = localPosition;
+        o.transform.localRotation = Quaternion.identity;
         return o;
     }
 
