@@ -35,6 +35,9 @@ public static class Scenes
             case "Menu1": Menu(); break;
             case "GameOverScene": GameOver(); break;
             case "MapTruck": Arena(); Truck(); break;
+            case "MapFan": Arena(); Fans(); break;
+            case "MapIce": Arena(); Ice(); break;
+            case "MapUFO": Arena(); Ufo(); break;
         }
     }
 
@@ -127,6 +130,85 @@ public static class Scenes
         spawner.itemPrefabs = new[] { sword, gunObject };
         spawner.spawnPoints = new[] { Make("SpawnPoint1", new Vector3(-1, 0, 0)).transform, Make("SpawnPoint2", new Vector3(1, 0, 0)).transform };
         spawner.spawnInterval = 0.8f;
+    }
+
+    static void Fans()
+    {
+        foreach (var (cam, bubble) in new[] { (camera1, player1), (camera2, player2) })
+        {
+            CameraFollow follow = cam.gameObject.AddComponent<CameraFollow>();
+            follow.target = bubble.transform;
+            follow.offset = new Vector3(0, 2, -6);
+            follow.isPlayer1 = bubble == player1;
+            follow.collisionMask = 1 << FanLayer;
+            follow.cam = cam;
+        }
+
+        GameObject fans = Make("Fans", Vector3.zero);
+        Body(fans, true);
+        FanController controller = fans.AddComponent<FanController>();
+        controller.fan1 = Fan("Fan1", new Vector3(-3, 1, 3.5f), fans.transform);
+        controller.fan2 = Fan("Fan2", new Vector3(3, 1, 3.5f), fans.transform);
+        controller.fanSound = Clip("fan", 4);
+    }
+
+    // A fan on the fans' layer, its light, and in front of it the push zone that is its collider.
+    static FanController.FanSetup Fan(string name, Vector3 position, Transform fans)
+    {
+        GameObject fan = Make(name, position, fans);
+        fan.layer = FanLayer;
+        Box(fan, Vector3.one);
+        GameObject light = Make(name + "Light", new Vector3(0, 1, 0), fan.transform);
+        light.AddComponent<Renderer>();
+        GameObject zone = Make(name + "Zone", new Vector3(0, 0, -1.5f), fan.transform);
+        zone.transform.localScale = new Vector3(2, 2, 2);
+        PushZone push = zone.AddComponent<PushZone>();
+        push.windParticles = zone.AddComponent<ParticleSystem>();
+        push.warningSound = Clip("warning", 1);
+        return new FanController.FanSetup { fan = fan, light = light, fanCollider = Box(zone, Vector3.one, true) };
+    }
+
+    static void Ice()
+    {
+        foreach (var (cam, bubble) in new[] { (camera1, player1), (camera2, player2) })
+        {
+            PlayerCamera follow = cam.gameObject.AddComponent<PlayerCamera>();
+            follow.target = bubble.transform;
+            follow.isPlayerOne = bubble == player1;
+        }
+
+        GameObject area = Make("SpawnArea", new Vector3(0, 6, 0));
+        area.transform.localScale = new Vector3(6, 0.1f, 2);
+        area.AddComponent<Renderer>();
+        GameObject spike = Make("IceSpike", Vector3.zero, prefabs);
+        Body(spike, false);
+        Box(spike, new Vector3(0.2f, 0.2f, 1));
+        spike.AddComponent<IceSpike>();
+        IceSpikeController spikes = Make("IceSpikes", Vector3.zero).AddComponent<IceSpikeController>();
+        spikes.spawnArea = area.transform;
+        spikes.iceSpikePrefab = spike;
+
+        Box(Make("Platform", new Vector3(0, 0.25f, -4)), new Vector3(3, 0.5f, 3)).gameObject.AddComponent<RandomPlatformMover>();
+    }
+
+    static void Ufo()
+    {
+        SplitScreenCamera rig = Make("CameraRig", Vector3.zero).AddComponent<SplitScreenCamera>();
+        rig.player1 = player1.transform;
+        rig.player2 = player2.transform;
+        rig.camera1 = camera1;
+        rig.camera2 = camera2;
+        camera1.gameObject.AddComponent<CameraShake>();
+        camera2.gameObject.AddComponent<CameraShake>();
+
+        GameObject ufo = Make("UFO", new Vector3(0, 6, 0), null, "UFO");
+        Body(ufo, true);
+        Box(ufo, new Vector3(2, 0.5f, 2));
+        UFOController shuttle = ufo.AddComponent<UFOController>();
+        shuttle.pointA = Make("PointA", new Vector3(-4, 6, 0)).transform;
+        shuttle.pointB = Make("PointB", new Vector3(4, 6, 0)).transform;
+        ufo.AddComponent<UFOAttack>().alienSound = Clip("alien");
+        ufo.AddComponent<pullItemUFO>().pullableLayer = 1 << PlayerLayer;
     }
 
     static GameObject Weapon(string name, Vector3 size)
