@@ -159,14 +159,13 @@ public class BubbleMovement : MonoBehaviour
     {
         if (isPlayer1)
         {
-            // Player 1's punch does not check LeftControl, so A or D pressed while tilting also
-            // punches; player 2 skips punching while RightControl is held.
-            if (Input.GetKeyDown(KeyCode.A))
+            // Like player 2, player 1 skips punching while Control turns A or D into a roll.
+            if (!Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.A))
             {
                 Punch(leftArm, -transform.right);
                 audioSource.PlayOneShot(punchSound);
             }
-            else if (Input.GetKeyDown(KeyCode.D))
+            else if (!Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.D))
             {
                 Punch(rightArm, transform.right);
                 audioSource.PlayOneShot(punchSound);
@@ -174,16 +173,17 @@ public class BubbleMovement : MonoBehaviour
         }
         else
         {
-            // Player 2 punches play no sound, unlike player 1's punches.
             if (!Input.GetKey(KeyCode.RightControl))
             {
                 if (Input.GetKeyDown(KeyCode.LeftArrow))
                 {
                     Punch(leftArm, -transform.right);
+                    audioSource.PlayOneShot(punchSound);
                 }
                 else if (Input.GetKeyDown(KeyCode.RightArrow))
                 {
                     Punch(rightArm, transform.right);
+                    audioSource.PlayOneShot(punchSound);
                 }
             }
         }
@@ -210,13 +210,12 @@ public class BubbleMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// The direction argument is not used; every punch pushes the bubble along its own forward
-    /// axis.
+    /// Each punch pushes the bubble along direction, to the side of the punching arm.
     /// </summary>
     void Punch(Transform arm, Vector3 direction)
     {
         StartCoroutine(PunchAnimation(arm));
-        rb.AddForce(transform.forward * punchForce, ForceMode.Impulse);
+        rb.AddForce(direction * punchForce, ForceMode.Impulse);
     }
 
     /// <summary>
@@ -457,8 +456,8 @@ public class BubbleMovement : MonoBehaviour
                 weaponCollider.isTrigger = true;
             }
 
-            // The tag is not reset here, so a dropped weapon keeps its Player1Weapon or
-            // Player2Weapon tag.
+            // The tag goes back to "Weapon" so OnTriggerEnter picks the dropped weapon up again.
+            handWeapon.tag = "Weapon";
             handWeapon.transform.SetParent(null);
             handWeapon = null;
         }

@@ -83,4 +83,37 @@ public class BubbleTests
         Assert.True(sword.transform.IsChildOf(bubble.transform));
         Assert.Equal("Player2Weapon", sword.tag);
     }
+
+    [Fact]
+    public void PunchesPushToTheArmsSideAndSoundForBothPlayersButNotWhileRolling()
+    {
+        Play.Open("MapTruck");
+        Transform p1 = Player(1), p2 = Player(2);
+        BubbleMovement bubble = p1.GetComponent<BubbleMovement>();
+        Play.Run(6, KeyCode.LeftControl, KeyCode.A);
+        Assert.True(Vector3.Angle(Vector3.up, p1.up) > 1);
+        Assert.Equal(0, Vector3.Angle(Vector3.right, bubble.leftArm.localRotation * Vector3.right), 0);
+        Assert.False(p1.GetComponent<AudioSource>().isPlaying);
+
+        Play.Run(1);
+        float z1 = p1.position.z, z2 = p2.position.z;
+        Play.Run(2, KeyCode.A, KeyCode.LeftArrow);
+        Assert.True(p1.position.z - z1 > 0.05f);
+        Assert.True(z2 - p2.position.z > 0.05f);
+        Assert.True(p2.GetComponent<AudioSource>().isPlaying);
+    }
+
+    [Fact]
+    public void ADroppedWeaponIsPickedUpAgainByTheOtherPlayer()
+    {
+        Play.Open("MapTruck");
+        GameObject sword = Spawn(0, Player(1).position);
+        Play.Run(1);
+        Play.Run(1, KeyCode.X);
+        Assert.Equal("Weapon", sword.tag);
+        Player(2).position = sword.transform.position;
+        Play.Run(1);
+        Assert.True(sword.transform.IsChildOf(Player(2)));
+        Assert.Equal("Player2Weapon", sword.tag);
+    }
 }
