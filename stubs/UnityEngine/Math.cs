@@ -27,7 +27,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => From(a.N - b.N);
         public static Vector3 operator -(Vector3 a) => From(-a.N);
         public static Vector3 operator *(Vector3 a, float d) => From(a.N * d);
-        public static Vector3 operator *(float d, Vector3 a) => From(a.N * d);
         public static Vector3 operator /(Vector3 a, float d) => From(a.N / d);
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).N.LengthSquared() < 1e-10f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
@@ -132,7 +131,6 @@ namespace UnityEngine
     public struct Bounds
     {
         public Vector3 min, max;
-        public Vector3 center => (min + max) / 2;
 
         internal Bounds(Vector3 min, Vector3 max) { this.min = min; this.max = max; }
 
