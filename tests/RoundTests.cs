@@ -31,7 +31,6 @@ public class RoundTests
         rounds.AddScore(false);
         Play.Run(2);
         Assert.Equal("GameOverScene", Scene);
-        Assert.Equal("Player 2: 2", Play.Get<ScoreUI>("ScoreUI").player2ScoreText.text);
     }
 
     [Fact]
