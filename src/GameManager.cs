@@ -109,9 +109,14 @@ public class GameManager : MonoBehaviour
         isLoadingScene = true;
 
         Debug.Log("Waiting before loading the next scene...");
+        int sceneIndex = currentSceneIndex;
         yield return new WaitForSeconds(delayBeforeNextScene);  // รอก่อนเปลี่ยนฉาก
 
-        LoadNextScene();
+        // Skipped when a scene was loaded or the game was won during the wait.
+        if (sceneIndex == currentSceneIndex && player1Score < winScore && player2Score < winScore)
+        {
+            LoadNextScene();
+        }
         isLoadingScene = false;
     }
 

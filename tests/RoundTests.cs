@@ -45,6 +45,8 @@ public class RoundTests
         Play.Run(1, KeyCode.K);
         Assert.Equal(1, GameManager.Instance.player1Score);
         Assert.Equal("MapFan", Scene);
+        Play.Run(200);
+        Assert.Equal("MapFan", Scene);
 
         Play.Run(1, KeyCode.J);
         Assert.Equal("Menu1", Scene);
@@ -80,5 +82,12 @@ public class RoundTests
         GameManager.Instance.KillPlayer("Player2");
         GameManager.Instance.KillPlayer("Player1");
         Assert.Equal(0, GameManager.Instance.player2Score);
+
+        // The winning knock-out stays on the Game Over screen after the slow motion.
+        Play.Open("MapTruck");
+        GameManager.Instance.player1Score = 2;
+        GameManager.Instance.KillPlayer("Player2");
+        Play.Run(420);
+        Assert.Equal("GameOverScene", Scene);
     }
 }
