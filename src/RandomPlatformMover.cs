@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Alternates idle and moving phases of random length. While moving it shuttles along x between
-/// startX + moveDistance and startX − moveDistance, and it adds its own velocity to bodies touching
+/// startX + moveDistance and startX − moveDistance, and it carries bodies touching it along with
 /// it.
 /// </summary>
 public class RandomPlatformMover : MonoBehaviour
@@ -83,8 +83,8 @@ public class RandomPlatformMover : MonoBehaviour
         Rigidbody rb = collision.rigidbody;
         if (rb != null)
         {
-            // Added on every contact frame rather than set.
-            rb.velocity += platformVelocity;
+            // Moved by the platform's own step on every contact frame, so a rider keeps its place.
+            rb.transform.position += platformVelocity * Time.deltaTime;
         }
     }
 }

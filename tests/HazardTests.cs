@@ -111,11 +111,11 @@ public class HazardTests
         body.useGravity = false;
         Play.Run(50);
         Assert.Equal(0, platform.position.x);
-        Assert.Equal(Vector3.zero, body.velocity);
+        Assert.Equal(0, box.transform.position.x);
         Play.Run(300);
         Assert.NotEqual(0, platform.position.x);
         Assert.InRange(platform.position.x, -3, 3);
-        Assert.NotEqual(0, body.velocity.x);
+        Assert.Equal(platform.position.x, box.transform.position.x, 0.1f);
     }
 
     [Fact]
