@@ -35,6 +35,8 @@ public class BubbleMovement : MonoBehaviour
     private Rigidbody rb;
     public Transform leftArm;
     public Transform rightArm;
+    private Quaternion leftArmRest;
+    private Quaternion rightArmRest;
 
     public AudioClip swordSound;
     public AudioClip punchSound;
@@ -61,6 +63,10 @@ public class BubbleMovement : MonoBehaviour
             audioSource.clip = punchSound;
             audioSource.loop = false;  // ไม่ให้วนลูป
         }
+
+        // Every punch swings back to these, even one started mid-swing.
+        leftArmRest = leftArm.localRotation;
+        rightArmRest = rightArm.localRotation;
     }
 
     /// <summary>
@@ -224,7 +230,7 @@ public class BubbleMovement : MonoBehaviour
     /// </summary>
     IEnumerator PunchAnimation(Transform arm)
     {
-        Quaternion startRotation = arm.localRotation;
+        Quaternion startRotation = arm == leftArm ? leftArmRest : rightArmRest;
         Quaternion punchRotation;
 
         if (arm == leftArm)

@@ -36,6 +36,11 @@ public class BubbleTests
         Assert.Equal(90, Vector3.Angle(Vector3.right, arm.localRotation * Vector3.right), 0);
         Play.Run(30);
         Assert.Equal(0, Vector3.Angle(Vector3.right, arm.localRotation * Vector3.right), 0);
+        Play.Run(6, KeyCode.D);
+        Play.Run(1);
+        Play.Run(1, KeyCode.D);
+        Play.Run(40);
+        Assert.Equal(0, Vector3.Angle(Vector3.right, arm.localRotation * Vector3.right), 0);
     }
 
     [Fact]
