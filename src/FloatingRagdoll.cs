@@ -49,7 +49,7 @@ public class FloatingRagdoll : MonoBehaviour
         }
         if (viewportPosition.y <= 0.05f || viewportPosition.y >= 0.95f)
         {
-            velocity.y = -velocity.y;
+            velocity.z = -velocity.z;
         }
 
         // Example: floatRange 0.2 keeps height within ±0.2 of the start, and floatFrequency 1

@@ -25,6 +25,14 @@ public class MenuTests
         Assert.InRange(x, 0.05f, 0.951f);
         Assert.True(ragdoll.position.x < 9f);
         Assert.InRange(ragdoll.position.y, start.y - 0.2f, start.y + 0.2f);
+
+        // Heading for the camera below its eye line, it turns back at the band's bottom edge.
+        FloatingRagdoll floating = ragdoll.GetComponent<FloatingRagdoll>();
+        ragdoll.position = new Vector3(0, -1, -6);
+        Play.Set(floating, "startPosition", ragdoll.position);
+        Play.Set(floating, "velocity", new Vector3(0, 0, -2));
+        Play.Run(600);
+        Assert.True(ragdoll.position.z > -6);
     }
 
     [Fact]
