@@ -70,8 +70,8 @@ public class BubbleMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// Floating runs first because it overwrites rb.velocity; dash and punch impulses added later
-    /// in the same frame are then kept until the next Update replaces the velocity again.
+    /// Floating runs first because it sets rb.velocity; dash and punch impulses added later in the
+    /// same frame then ease away over the next frames.
     /// </summary>
     void Update()
     {
@@ -156,9 +156,11 @@ public class BubbleMovement : MonoBehaviour
                 targetSpeed = floatSpeed;
         }
 
-        // Always drifts forward at 0.5 units per second plus the vertical speed; e.g. holding W
-        // gives (forward * 0.5) + (0, 2, 0).
-        rb.velocity = transform.forward * 0.5f + new Vector3(0, targetSpeed, 0);
+        // Drifts forward at 0.5 units per second plus the vertical speed; e.g. holding W gives
+        // (forward * 0.5) + (0, 2, 0). Speed a dash or punch adds eases back to the drift over
+        // a fraction of a second instead of ending with the frame.
+        Vector3 drift = Vector3.Lerp(rb.velocity, transform.forward * 0.5f, 5f * Time.deltaTime);
+        rb.velocity = new Vector3(drift.x, transform.forward.y * 0.5f + targetSpeed, drift.z);
     }
 
     void HandlePunch()

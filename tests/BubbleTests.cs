@@ -28,8 +28,8 @@ public class BubbleTests
         Assert.Equal(20, Vector3.Angle(up, p2.up), 0);
 
         float x2 = p2.position.x;
-        Play.Run(2, KeyCode.RightShift);
-        Assert.True(x2 - p2.position.x > 0.15f);
+        Play.Run(30, KeyCode.RightShift);
+        Assert.True(x2 - p2.position.x > 1);
 
         Transform arm = p1.GetComponent<BubbleMovement>().rightArm;
         Play.Run(12, KeyCode.D);
