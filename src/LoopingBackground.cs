@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps five buildings scrolling left. A building past resetPositionX goes back to the pool and is
-/// replaced at spawnPositionX.
+/// Keeps five buildings scrolling left from spawnPositionX. A building past resetPositionX goes back
+/// to the pool and is replaced behind the last one.
 /// </summary>
 public class LoopingBackground : MonoBehaviour
 {
@@ -36,8 +36,9 @@ public class LoopingBackground : MonoBehaviour
                 // instantiating a new one.
                 objectPool.ReturnToPool(activeBuildings[i].gameObject);
 
+                // Placed one spacing behind the last building, so the five stay 10 apart.
                 GameObject newBuilding = objectPool.Get();
-                newBuilding.transform.position = new Vector3(spawnPositionX, 0, 20);
+                newBuilding.transform.position = new Vector3(activeBuildings[i].position.x + activeBuildings.Length * 10, 0, 20);
                 activeBuildings[i] = newBuilding.transform;
             }
         }
