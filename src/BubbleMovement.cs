@@ -390,9 +390,9 @@ public class BubbleMovement : MonoBehaviour
     // หยิบอาวุธได้ ทำงานแล้ว
     public void PickupWeapon(GameObject weapon)
     {
-        // Guns start firing as soon as they are picked up, before being attached to a hand.
+        // Guns start firing when a hand is free to take them, just before being attached.
         Gun gun = weapon.GetComponent<Gun>();
-        if (gun != null)
+        if (gun != null && (leftWeapon == null || rightWeapon == null))
         {
             gun.StartFiring(); // ให้ปืนเริ่มยิง
         }
@@ -412,8 +412,7 @@ public class BubbleMovement : MonoBehaviour
         }
         else
         {
-            // With both hands full the weapon is left where it is, though a Gun on it has already
-            // started firing.
+            // With both hands full the weapon is left where it is.
             if (leftWeapon == null)
             {
                 AttachWeaponToHand(weapon, leftHand, ref leftWeapon);
