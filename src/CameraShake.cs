@@ -9,6 +9,8 @@ public class CameraShake : MonoBehaviour
 {
     public float duration = 0.1f;
     public float magnitude = 0.1f;
+    private int shakes;
+    private Vector3 originalPosition;
 
     // ฟังก์ชันสำหรับเรียกเขย่ากล้อง
     public void TriggerShake()
@@ -18,9 +20,8 @@ public class CameraShake : MonoBehaviour
 
     private IEnumerator Shake()
     {
-        // The start position is captured per call, so overlapping shakes can leave the camera away
-        // from its rest position.
-        Vector3 originalPosition = transform.localPosition;
+        // A shake started during another keeps the rest position the first one captured.
+        if (shakes++ == 0) originalPosition = transform.localPosition;
         float elapsed = 0.0f;
 
         while (elapsed < duration)
@@ -37,5 +38,6 @@ public class CameraShake : MonoBehaviour
 
         // คืนค่ากล้องกลับไปที่ตำแหน่งเดิม
         transform.localPosition = originalPosition;
+        shakes--;
     }
 }
