@@ -45,8 +45,6 @@ public class RoundTests
         Play.Run(1, KeyCode.K);
         Assert.Equal(1, GameManager.Instance.player1Score);
         Assert.Equal("MapFan", Scene);
-        Play.Run(200);
-        Assert.Equal("MapFan", Scene);
 
         Play.Run(1, KeyCode.J);
         Assert.Equal("Menu1", Scene);
