@@ -292,7 +292,7 @@ public class BubbleMovement : MonoBehaviour
         {
             // Turning the trigger off makes the held weapon a solid collider so it raises
             // OnCollisionEnter on the opponent.
-            weaponCollider.isTrigger = false;  // ให้ the chop สามารถฆ่าคนได้
+            weaponCollider.isTrigger = false;  // ให้อาวุธสามารถฆ่าคนได้
         }
     }
 
@@ -302,17 +302,17 @@ public class BubbleMovement : MonoBehaviour
     /// </summary>
     void OnCollisionEnter(Collision collision)
     {
-        // ถ้าผู้เล่น 1 ถูก the chop ของผู้เล่น 2 ชน
+        // ถ้าผู้เล่น 1 ถูกอาวุธของผู้เล่น 2 ชน
         if (isPlayer1 && collision.collider.CompareTag("Player2Weapon"))
         {
             KillPlayer(collision.collider.gameObject, "Player1");
         }
-        // ถ้าผู้เล่น 2 ถูก the chop ของผู้เล่น 1 ชน
+        // ถ้าผู้เล่น 2 ถูกอาวุธของผู้เล่น 1 ชน
         else if (!isPlayer1 && collision.collider.CompareTag("Player1Weapon"))
         {
             KillPlayer(collision.collider.gameObject, "Player2");
         }
-        // ถ้า the chop ของฝ่ายตรงข้ามถูกหยิบ หรือ the chop ยังไม่มีเจ้าของ
+        // ถ้าอาวุธของฝ่ายตรงข้ามถูกหยิบ หรืออาวุธยังไม่มีเจ้าของ
         else if (collision.collider.CompareTag("Weapon") &&
                  !collision.collider.transform.IsChildOf(leftHand) &&
                  !collision.collider.transform.IsChildOf(rightHand))
@@ -373,7 +373,7 @@ public class BubbleMovement : MonoBehaviour
     void StealWeapon(GameObject weapon)
     {
         // ดรอป weapon ออกไป หลังจากนั้น pickup
-        // ทางเราต้อง ดรอป Weapon ของเราเอง ไม่งั้นเราจะได้ the chop 3 ชิ้น
+        // ทางเราต้อง ดรอป Weapon ของเราเอง ไม่งั้นเราจะได้อาวุธ 3 ชิ้น
         if (weapon.transform.IsChildOf(leftHand))
         {
             RemoveWeapon(ref leftWeapon);
